@@ -1,0 +1,10 @@
+namespace Valvalin
+{
+    /// <summary>
+    /// Kinds of placeable tower.
+    /// </summary>
+    public enum TowerType
+    {
+        MG, Cannon, Sniper, Freeze, Mine, Teleport
+    }
+}
