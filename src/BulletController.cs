@@ -32,8 +32,8 @@ public class BulletController : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		// Bullets freeze in place whenever the game is not in the Started state.
-		if (GameProcessManager.State != GameState.Started)
+		// Bullets freeze in place whenever the game is not in the PLAY state.
+		if (GameProcessManager.State != GameStates.PLAY)
 			return;
 		if (Target != null && Target.IsAlive)
 		{

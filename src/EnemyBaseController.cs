@@ -115,6 +115,12 @@ public abstract class EnemyBaseController : DistructableObject
     /// </summary>
     protected Vector2 MoveOn(ref int index, float distRemain)
     {
+        if (index + 1 >= _path.Length)
+        {
+            GetBase();
+            return transform.position;
+        }
+
         DistanceToBaseReal -= distRemain;
 
         PathPoint point1 = _path[index];

@@ -175,7 +175,7 @@ public class GunsTowerController : TowerBaseController
 
     private void FixedUpdate()
     {
-        if (GameProcessManager.State != GameplayStates.Play)
+        if (GameProcessManager.State != GameStates.PLAY)
         {
             return;
         }

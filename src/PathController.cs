@@ -99,7 +99,7 @@ public class PathController : MonoBehaviour
     void OnDrawGizmosSelected()
     {
         var lastItem = 0;
-        Gizmos.color = Color.valvalin;
+        Gizmos.color = Color.yellow;
         foreach (PathPoint position in Positions)
         {
             if (Positions.Length - 1 > lastItem)

@@ -29,7 +29,7 @@ public class PenetrativeBulletController : BulletController
 
     void FixedUpdate()
     {
-        if (GameProcessManager.State != GameplayStates.Play)
+        if (GameProcessManager.State != GameStates.PLAY)
         {
             return;
         }

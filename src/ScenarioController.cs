@@ -61,7 +61,7 @@ public class ScenarioController : MonoBehaviour
 
     void Update()
     {
-        if (GameProcessManager.State != GameplayStates.Play)
+        if (GameProcessManager.State != GameStates.PLAY)
         {
             return;
         }

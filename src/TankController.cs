@@ -25,7 +25,7 @@ public class TankController : EnemyBaseController
     /// </summary>
     private void FixedUpdate()
     {
-        if (GameProcessManager.State == GameState.Play && CurrentHealth > 0)
+        if (GameProcessManager.State == GameStates.PLAY && CurrentHealth > 0)
         {
             var lastPosition = RootGameObject.transform.position;
             RootGameObject.transform.position = MoveOn(ref _currentPointIndex, RealSpeed*Time.deltaTime);
@@ -38,7 +38,7 @@ public class TankController : EnemyBaseController
 
     private void Update()
     {
-        if (GameProcessManager.State == GameState.Play && CurrentHealth > 0)
+        if (GameProcessManager.State == GameStates.PLAY && CurrentHealth > 0)
         {
             foreach (var trackParticleSystem in TrackParticleSystems)
             {

@@ -21,7 +21,7 @@ public class TrooperController : EnemyBaseController
     /// </summary>
     private void FixedUpdate()
     {
-        if (GameProcessManager.State == GameState.Play && CurrentHealth > 0)
+        if (GameProcessManager.State == GameStates.PLAY && CurrentHealth > 0)
         {
             var lastPosition = RootGameObject.transform.position;
             RootGameObject.transform.position = MoveOn(ref _currentPointIndex, Time.deltaTime * RealSpeed);
@@ -34,7 +34,7 @@ public class TrooperController : EnemyBaseController
 
     private void Update()
     {
-        if (GameProcessManager.State == GameState.Play && CurrentHealth > 0)
+        if (GameProcessManager.State == GameStates.PLAY && CurrentHealth > 0)
         {
             var angle = (360 - transform.rotation.eulerAngles.z) / 57.29578f;
             LeftLegParticleSystems.startRotation = angle;

@@ -150,7 +150,7 @@ public class UILevelButtonController : MonoBehaviour
 
 	private void OnDrawGizmosSelected()
 	{
-		Gizmos.color = Color.valvalin;
+		Gizmos.color = Color.yellow;
 		if (ParentLevel != null)
 		{
 			Gizmos.DrawLine(transform.position, ParentLevel.transform.position);

@@ -249,7 +249,7 @@ public class UIUpgradeButtonController : MonoBehaviour
     {
         if (ParentController != null)
         {
-            Gizmos.color = Color.valvalin;
+            Gizmos.color = Color.yellow;
             Gizmos.DrawLine(gameObject.transform.position, ParentController.transform.position);
         }
     }
