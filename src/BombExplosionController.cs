@@ -36,6 +36,7 @@ public class BombExplosionController : MonoBehaviour
 		Range = range;
 		_collider.radius = range;
 		_period = 0;
+		enemies.Clear();
 		PoolManager.Pools["Explosions"].Despawn(gameObject.transform, Lifetime);
 	}
 

@@ -179,6 +179,26 @@ namespace UnityEngine
     /// <summary>
     /// Editor drawing: nothing is drawn here.
     /// </summary>
+    /// <summary>
+    /// The layer collision matrix: which layers' colliders meet in the trigger pass. All meet
+    /// until the host says otherwise.
+    /// </summary>
+    public static class Physics2D
+    {
+        private static readonly bool[,] Ignored = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            Ignored[layer1, layer2] = ignore;
+            Ignored[layer2, layer1] = ignore;
+        }
+
+        internal static bool Collide(int layer1, int layer2)
+        {
+            return !Ignored[layer1, layer2];
+        }
+    }
+
     public static class Gizmos
     {
         public static Color color;
@@ -236,7 +256,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Records triggers and parameters. The scene builder gives it, per trigger, the method that
-    /// the clip's animation event calls and after how many seconds of real time.
+    /// the clip's animation event calls and after how many seconds of real time; a later trigger
+    /// leaves the clip, so its pending events are dropped.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -248,6 +269,7 @@ namespace UnityEngine
         }
 
         private List<ClipEvent> _events = new List<ClipEvent>();
+        private int _transitions;
         private Dictionary<string, int> _integers = new Dictionary<string, int>();
 
         public float speed = 1;
@@ -261,6 +283,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             Triggers.Add(name);
+            var transition = ++_transitions;
             if (!gameObject.activeInHierarchy)
             {
                 return;
@@ -271,7 +294,13 @@ namespace UnityEngine
                 {
                     var go = gameObject;
                     var method = clipEvent.Method;
-                    Player.Schedule(clipEvent.Delay, true, go, () => Messages.SendAll(go, method));
+                    Player.Schedule(clipEvent.Delay, true, go, () =>
+                    {
+                        if (transition == _transitions)
+                        {
+                            Messages.SendAll(go, method);
+                        }
+                    });
                 }
             }
         }
