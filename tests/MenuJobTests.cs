@@ -93,6 +93,7 @@ public class MenuJobTests
         Assert.True(Game.Get<Toggle>("MapPageToggle2").isOn);
         Assert.Equal(Color.white, Game.Get<Image>("MapPageToggle2").color);
         Assert.True(Game.Get<ScrollRect>("MapScroll").horizontalNormalizedPosition > 0.9f);
+        Assert.Equal((int)(1920f / 1080 * 1536), Game.Get<LayoutElement>("MapPage2").preferredWidth);
     }
 
     [Fact]
