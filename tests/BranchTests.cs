@@ -106,6 +106,22 @@ public class BranchTests
     }
 
     [Fact]
+    public void AReusedExplosionDamagesAgainWhatItHitBefore()
+    {
+        Game.Level(true);
+        Game.Run(2);
+        var trooper = Game.Enemies().First();
+        for (var blast = 1; blast <= 2; blast++)
+        {
+            var explosion = PathologicalGames.PoolManager.Pools["Explosions"].Spawn(Game.Find("Explosion").transform, trooper.transform.position, Quaternion.identity);
+            explosion.GetComponent<BombExplosionController>().SetSettings(10, 1);
+            Game.Run(0.4f);
+            Assert.Single(Player.Objects, go => go.name == "Explosion(Clone)");
+            Assert.Equal(30 - 10 * blast, Game.Field<float>(trooper, "CurrentHealth"));
+        }
+    }
+
+    [Fact]
     public void TheTutorialIsHiddenWithoutPausingOnACompletedLevel()
     {
         Game.Level(true);

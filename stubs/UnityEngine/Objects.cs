@@ -249,11 +249,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];
@@ -274,7 +269,7 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         /// <summary>
