@@ -165,6 +165,11 @@ public class GunsTowerController : TowerBaseController
         TryLocateCurrentTile();
 
         CurrentLevel = 0;
+        foreach (GunsTurretLevelInfo towerLevelController in Levels)
+        {
+            towerLevelController.Body.gameObject.SetActive(false);
+        }
+        CurrentBody.gameObject.SetActive(true);
         _enemies.Clear();
         _isAiming = false;
         _lastShot = 0;

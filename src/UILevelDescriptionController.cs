@@ -43,6 +43,7 @@ public class UILevelDescriptionController : MonoBehaviour
 		_selectedLevelButtonController = levelButton;
 		_levelName = levelButton.LevelName;
 		LevelTitle.text = levelButton.LevelTitle;
+		Description.text = levelButton.Description;
 		LevelImage.sprite = levelButton.LevelImage;
 		gameObject.SetActive(true);
 		_animator.SetTrigger("Show");

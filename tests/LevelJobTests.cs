@@ -166,6 +166,10 @@ public class LevelJobTests
         Assert.True(Game.Get<BoxCollider2D>("Simple1").enabled);
         Assert.Empty(Game.Spawned("Towers"));
         Assert.False(Game.Find("UpgradeCloud").activeSelf);
+
+        Game.Build<GunsTowerController>("Simple1", "MGButton");
+        Assert.True(Game.Find("MGLevel1Body").activeSelf);
+        Assert.False(Game.Find("MGLevel2Body").activeSelf);
     }
 
     [Fact]

@@ -103,6 +103,7 @@ public class MenuJobTests
         Game.Tap("PlayButton");
         Game.Tap("Level_01Button");
         Assert.Equal("First contact", Game.Get<Text>("LevelTitle").text);
+        Assert.Equal("Two waves come down the road.", Game.Get<Text>("LevelDescription").text);
         Assert.Equal(new[] { true, true, false }, new[] { "MgLevels1", "MgLevels2", "MgLevels3" }.Select(name => Game.Get<Toggle>(name).isOn));
         Game.Tap("PlayLevelButton");
         Assert.Contains("MainEnergy2", GameProcessManager.AllowedUpgrades);
