@@ -253,6 +253,7 @@ public static class Scenes
         var first = LevelButton("Level_01", "First contact", page1.transform, null);
         LevelButton("Level_02", "Crossroads", page2.transform, first).MgLevel = 3;
         pages.Toggles = new[] { PageToggle("MapPageToggle1", map.transform, true), PageToggle("MapPageToggle2", map.transform, false) };
+        pages.Toggles[0].group = pages.Toggles[1].group = map.AddComponent<ToggleGroup>();
         Btn("MapLeftButton", map.transform, pages.ScrollLeft);
         Btn("MapRightButton", map.transform, pages.ScrollRight);
         MenuBtn("MapBackButton", map.transform, () => menu.PlayAnimation("ShowMain"), Switch(map, main));
@@ -334,6 +335,7 @@ public static class Scenes
         var arrow = Ui("TabArrow", upgrades.transform).AddComponent<UIArrowController>();
         var gunsToggle = Tgl("GunsTab", upgrades.transform);
         var freezeToggle = Tgl("FreezeTab", upgrades.transform);
+        gunsToggle.group = freezeToggle.group = upgrades.AddComponent<ToggleGroup>();
         gunsToggle.onValueChanged.AddListener(gunsTab.ChangeState);
         freezeToggle.onValueChanged.AddListener(freezeTab.ChangeState);
         gunsToggle.onValueChanged.AddListener(on => arrow.UpdateToggles());
@@ -346,6 +348,8 @@ public static class Scenes
         info.Price = Label("UpgradePrice", info.transform);
         info.Purchased = Label("UpgradePurchased", info.transform, "PURCHASED");
         info.BuyButton = Btn("BuyButton", info.transform, info.BuyCurrentUpgrade);
+        info.Purchased.gameObject.SetActive(false);
+        info.BuyButton.gameObject.SetActive(false);
         var turret = Ui("TurretInfo", upgrades.transform).AddComponent<UITurretInfoController>();
         turret.Title = Label("TurretTitle", turret.transform);
         turret.Description = Label("TurretDescription", turret.transform);
@@ -441,7 +445,7 @@ public static class Scenes
         settings.LeftAnchor = new Vector2(-6.4f, 0);
         settings.RightAnchor = new Vector2(6.4f, 0);
         settings.StartFunds = 150;
-        settings.StartLifes = 10;
+        settings.StartLifes = Player.Scene == "Level_02" ? 5 : 10;
         settings.LevelCompleteReward = 100;
         var fx = level.AddComponent<FxInitializer>();
         foreach (var name in new[] { "bullet_explosion", "enemy_explosion", "tile_damage" })

@@ -51,7 +51,6 @@ public class MenuJobTests
         Assert.False(Game.Find("FreezePanel").activeSelf);
 
         Game.Get<Toggle>("FreezeTab").isOn = true;
-        Game.Get<Toggle>("GunsTab").isOn = false;
         Game.Run(1);
         Assert.True(Game.Find("FreezePanel").activeSelf);
         Assert.False(Game.Find("GunsPanel").activeSelf);
@@ -91,6 +90,7 @@ public class MenuJobTests
         Game.Tap("MapRightButton");
         Game.Run(2);
         Assert.True(Game.Get<Toggle>("MapPageToggle2").isOn);
+        Assert.False(Game.Get<Toggle>("MapPageToggle1").isOn);
         Assert.Equal(Color.white, Game.Get<Image>("MapPageToggle2").color);
         Assert.True(Game.Get<ScrollRect>("MapScroll").horizontalNormalizedPosition > 0.9f);
         Assert.Equal((int)(1920f / 1080 * 1536), Game.Get<LayoutElement>("MapPage2").preferredWidth);
@@ -131,6 +131,7 @@ public class MenuJobTests
         ProgressManager.SetFunds(100);
         Game.Tap("UpgradesButton");
         Game.Run(0.1f);
+        Assert.False(Game.Find("BuyButton").activeSelf);
         Assert.Equal("$100", Game.Get<Text>("Funds").text);
         Assert.Equal("SOLD", Game.Get<Text>("MainEnergy1Price").text);
         var line = Game.Find("GunsLines").transform.GetChild(0).GetComponent<RectTransform>();

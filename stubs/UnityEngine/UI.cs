@@ -110,13 +110,39 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// Raises onValueChanged when isOn changes.
+    /// The toggles of one group: one turned on turns the others off.
+    /// </summary>
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly List<Toggle> Toggles = new List<Toggle>();
+    }
+
+    /// <summary>
+    /// Raises onValueChanged when isOn changes, after turning off the other toggles of its group.
     /// </summary>
     public class Toggle : Behaviour
     {
         private bool _isOn;
+        private ToggleGroup _group;
 
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+
+        public ToggleGroup group
+        {
+            get { return _group; }
+            set
+            {
+                if (_group != null)
+                {
+                    _group.Toggles.Remove(this);
+                }
+                _group = value;
+                if (value != null)
+                {
+                    value.Toggles.Add(this);
+                }
+            }
+        }
 
         public bool isOn
         {
@@ -126,6 +152,16 @@ namespace UnityEngine.UI
                 if (_isOn != value)
                 {
                     _isOn = value;
+                    if (value && _group != null)
+                    {
+                        foreach (var other in _group.Toggles.ToArray())
+                        {
+                            if (other != this)
+                            {
+                                other.isOn = false;
+                            }
+                        }
+                    }
                     onValueChanged.Invoke(value);
                 }
             }
