@@ -224,7 +224,7 @@ public class LevelJobTests
         var oldMoneyText = Game.Get<Text>("Money");
         Game.Tap("MenuButton");
         Game.Tap("RestartButton");
-        Game.Run(0.06f);
+        Game.Run(0.56f);
         Assert.Equal("Level_01", Player.Scene);
         Assert.NotSame(oldMoneyText, Game.Get<Text>("Money"));
         Assert.Equal(150, GameProcessManager.Money);
@@ -237,7 +237,7 @@ public class LevelJobTests
 
         Game.Tap("MenuButton");
         Game.Tap("ExitGameButton");
-        Game.Run(0.06f);
+        Game.Run(0.56f);
         Assert.Equal("Menu", Player.Scene);
         Assert.True(Game.Find("MapScreen").activeSelf);
     }

@@ -113,13 +113,15 @@ public class MenuJobTests
         Assert.Equal("LoadingScene", Player.Scene);
         var tip = Game.Get<Text>("TipText");
         var tips = Game.Get<LoadingSceneController>("Loading").Tips;
-        Game.Run(0.02f);
+        Game.Run(0.4f);
         Assert.Contains(tip.text, tips);
+        Assert.Equal("LoadingScene", Player.Scene);
+        Game.Run(0.1f);
         Assert.Equal("Level_01", Player.Scene);
 
         Game.Menu();
         Game.Tap("QuickPlayButton");
-        Game.Run(0.04f);
+        Game.Run(0.54f);
         Assert.Equal("Level_01", Player.Scene);
     }
 

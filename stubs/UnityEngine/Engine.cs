@@ -35,9 +35,12 @@ namespace UnityEngine
             Player.RequestLoad(name);
         }
 
+        /// <summary>
+        /// Loads after half a second of real time, as a background load takes a while.
+        /// </summary>
         public static void LoadLevelAsync(string name)
         {
-            Player.RequestLoad(name);
+            Player.RequestLoad(name, 0.5f);
         }
 
         public static void Quit()
