@@ -129,18 +129,10 @@ namespace UnityEngine.UI
 
         public ToggleGroup group
         {
-            get { return _group; }
             set
             {
-                if (_group != null)
-                {
-                    _group.Toggles.Remove(this);
-                }
                 _group = value;
-                if (value != null)
-                {
-                    value.Toggles.Add(this);
-                }
+                value.Toggles.Add(this);
             }
         }
 
