@@ -440,10 +440,10 @@ public static class Scenes
 
         var level = Obj("Level", null);
         var settings = level.AddComponent<LevelSettingsInitializer>();
-        settings.TopAnchor = new Vector2(0, 3.84f);
-        settings.BottomAnchor = new Vector2(0, -3.84f);
-        settings.LeftAnchor = new Vector2(-6.4f, 0);
-        settings.RightAnchor = new Vector2(6.4f, 0);
+        settings.TopAnchor = new Vector2(0, 6f);
+        settings.BottomAnchor = new Vector2(0, -6f);
+        settings.LeftAnchor = new Vector2(-10.8f, 0);
+        settings.RightAnchor = new Vector2(10.8f, 0);
         settings.StartFunds = 150;
         settings.StartLifes = Player.Scene == "Level_02" ? 5 : 10;
         settings.LevelCompleteReward = 100;

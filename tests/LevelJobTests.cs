@@ -16,7 +16,7 @@ public class LevelJobTests
         Game.Level(true);
         Assert.Equal("150", Game.Get<Text>("Money").text);
         Assert.Equal("10", Game.Get<Text>("Lives").text);
-        Assert.Equal(6.4f, GameProcessManager.RightAnchor.x);
+        Assert.Equal(10.8f, GameProcessManager.RightAnchor.x);
         Assert.Equal(20, GameProcessManager.LevelHalfHealthReward);
         Assert.Equal(-5.76f, GroundController.GetLeftBorder(), 3);
         Assert.Equal(12.5253f, Game.Get<PathController>("Path").Length, 3);
@@ -294,8 +294,8 @@ public class LevelJobTests
         Game.Tap("TutorialNext");
         Game.Tap("TutorialFinish");
         Game.Run(2);
-        Assert.Equal(0.64f, camera.transform.position.y, 3);
-        Assert.Equal(3.6f, camera.GetComponent<CameraController>().MaximumSize, 3);
+        Assert.Equal(2.8f, camera.transform.position.y, 3);
+        Assert.Equal(6f, camera.GetComponent<CameraController>().MaximumSize, 3);
 
         Input.Touches = new[]
         {
@@ -308,5 +308,8 @@ public class LevelJobTests
         Input.Touches[1].deltaPosition = new Vector2(-10, 0);
         Game.Run(0.1f);
         Assert.Equal(6f, camera.GetComponent<Camera>().orthographicSize, 3);
+        var zoomedOut = camera.transform.position;
+        Game.Run(0.02f);
+        Assert.Equal(zoomedOut, camera.transform.position);
     }
 }
