@@ -67,6 +67,7 @@ public class AdsInitializer : MonoBehaviour
 
     void OnDestroy()
     {
+        ProgressManager.OnAdsDisable -= OnAdsDisable;
         if (BannerView != null)
         {
             this.BannerView.Hide();

@@ -172,6 +172,8 @@ public abstract class EnemyBaseController : DistructableObject
 
             // Example: t=0.9, tNext=0.3, dist=10 leaves 2 units for the next segment.
             float newDistRemain = (t + tNext - 1)*dist;
+            // The leftover was subtracted above already, and the call below subtracts it again.
+            DistanceToBaseReal += newDistRemain;
 
             t = 0;
 

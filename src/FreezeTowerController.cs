@@ -122,7 +122,7 @@ public class FreezeTowerController : TowerBaseController
 	private void OnTriggerExit2D(Collider2D other)
 	{
 		var enemy = other.gameObject.GetComponent<EnemyBaseController>();
-		if (enemy != null)
+		if (enemy != null && enemies.Contains(enemy))
 		{
 			enemy.SpeedUp(CurrentFrostFactor);
 			enemy.OnDie -= OnEnemyDie;

@@ -96,8 +96,11 @@ public class GameStateController : MonoBehaviour
     public void HideGameMenu()
     {
         GameMenuPanel.GetComponent<UIBackMaskController>().Hide();
-        // Restores the saved speed, whatever it was before the menu.
-        Time.timeScale = lastTimeScale;
+        // Restores the saved speed, unless the game is paused.
+        if (GameProcessManager.State == GameStates.PLAY)
+        {
+            Time.timeScale = lastTimeScale;
+        }
     }
 
     private static bool _needToShowAds = true;

@@ -162,7 +162,6 @@ public class GunsTowerController : TowerBaseController
     public override void Respawn()
     {
         ActiveTowers.Add(this);
-        TryLocateCurrentTile();
 
         CurrentLevel = 0;
         foreach (GunsTurretLevelInfo towerLevelController in Levels)
@@ -175,7 +174,9 @@ public class GunsTowerController : TowerBaseController
         _lastShot = 0;
         _lastShotPeriod = 0;
         CurrentEnemy = null;
+        CurrentTileToKill = null;
         ApplySettings(true);
+        TryLocateCurrentTile();
     }
 
     private void FixedUpdate()
@@ -211,7 +212,7 @@ public class GunsTowerController : TowerBaseController
             float  z = Mathf.MoveTowardsAngle(_towerBody.transform.rotation.eulerAngles.z, targetRot.eulerAngles.z, Time.deltaTime* 360);
             var rot = Quaternion.Euler(0, 0, z);
             // Firing is held until the body is within 2 degrees of the target angle.
-            _isAiming = Math.Abs(rot.eulerAngles.z - targetRot.eulerAngles.z) > 2;
+            _isAiming = Math.Abs(Mathf.DeltaAngle(rot.eulerAngles.z, targetRot.eulerAngles.z)) > 2;
             // Caps the stored charge so a long idle time cannot fire a burst of shots.
             if (_lastShot >= _shotPeriod)
             {

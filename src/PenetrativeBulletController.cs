@@ -67,7 +67,7 @@ public class PenetrativeBulletController : BulletController
         // A single-hit bullet damages only its own target and ignores anything it passes.
         if (PenetrationCount == 1)
         {
-            if (other.gameObject == Target.gameObject)
+            if (Target != null && other.gameObject == Target.gameObject)
             {
                 Target.TakeDamage(Damage, _direction);
                 Despawn();
@@ -75,7 +75,7 @@ public class PenetrativeBulletController : BulletController
         }
         else
         {
-            if (other.gameObject == Target.gameObject)
+            if (Target != null && other.gameObject == Target.gameObject)
             {
                 // After reaching the target the bullet stops homing and flies straight on.
                 _reachedTarget = true;
@@ -118,8 +118,11 @@ public class PenetrativeBulletController : BulletController
 
     void OnTriggerExit2D(Collider2D other)
     {
-        // Zero damage only, on the target, whatever was exited.
-        Target.TakeDamage(0, _direction);
+        // Zero damage only, on the target if it still has one, whatever was exited.
+        if (Target != null)
+        {
+            Target.TakeDamage(0, _direction);
+        }
         ShowBullet();
     }
 

@@ -90,7 +90,7 @@ public class TeleportTowerController : TowerBaseController
     [HideInInspector]
     public override int? NextLevelPrice
     {
-        get { return 0; }
+        get { return null; }
     }
 
     [HideInInspector]

@@ -219,7 +219,8 @@ public class TileController : DistructableObject
     public override void TakeDamage(float damage, Vector3 direction)
     {
         _currentHealth -= damage;
-        HealthBar.SetValue(_currentHealth, Health);
+        if (HealthBar != null)
+            HealthBar.SetValue(_currentHealth, Health);
 
         if (DamageParticleSystemName != string.Empty)
         {

@@ -130,7 +130,10 @@ public class UIUpgradeButtonController : MonoBehaviour
 
     private void OnParentSold()
     {
-        SetAvailable();
+        if (State != UpgradeStates.Sold)
+        {
+            SetAvailable();
+        }
     }
 
     /// <summary>

@@ -42,6 +42,7 @@ public class LevelJobTests
         Game.Run(4);
         Assert.Equal(0.64f, first.transform.position.x, 2);
         Assert.True(first.transform.position.y < 0);
+        Assert.Equal(first.transform.position.y + 4.48f, first.DistanceToBaseReal, 0.001f);
 
         Game.Run(8);
         Assert.Equal(7, GameProcessManager.Lifes);
@@ -98,6 +99,17 @@ public class LevelJobTests
         var tag = Player.Objects.First(go => go.name == "MoneyTag(Clone)");
         Assert.Equal("+$5", tag.GetComponent<TextMesh>().text);
         Assert.True(Game.Get<AudioSource>("AudioManager").Played.Count > 0);
+
+        Game.Level(true, "MainFirerate1");
+        Game.Build<GunsTowerController>("Simple1", "SniperButton");
+        for (var frame = 0; frame < 300 && Game.Spawned("Bullets").Count == 0; frame++)
+        {
+            Game.Run(0.02f);
+        }
+        var bullet = Game.Spawned("Bullets").Single().GetComponent<PenetrativeBulletController>();
+        ((EnemyBaseController)bullet.Target).Teleport();
+        Game.Run(0.5f);
+        Assert.Null(bullet.Target);
     }
 
     [Fact]
@@ -176,6 +188,7 @@ public class LevelJobTests
     public void Job18DestructibleTilesAreShotOnRequestAndLockedTilesShowTheirSelector()
     {
         Game.Level(true);
+        Game.Get<TileController>("Crate1").HealthBar = null;
         var mg = Game.Build<GunsTowerController>("Simple2", "MGButton");
         Game.Tap("Crate1");
         Assert.True(Game.Find("KillTileSelector").activeSelf);
@@ -193,6 +206,13 @@ public class LevelJobTests
         Game.Tap("LockedRock1");
         Assert.Null(mg.CurrentTileToKill);
         Assert.False(Game.Find("KillTileSelector").activeSelf);
+        Game.Tap("LockedRock1");
+        Game.Tap("MGClicker");
+        Game.Run(0.4f);
+        Game.Tap("SellButton");
+        Game.Run(0.4f);
+        Game.Tap("LockedRock1");
+        Assert.Null(Game.Build<GunsTowerController>("Simple2", "MGButton").CurrentTileToKill);
 
         Game.Tap("Locked1");
         Assert.True(Game.Find("LockedSelector").activeSelf);
@@ -218,6 +238,12 @@ public class LevelJobTests
         Game.Tap("ResumeButton");
         Game.Run(0.4f);
         Assert.False(Game.Find("GameMenu").activeSelf);
+        Assert.Equal(2, Time.timeScale);
+        Game.Tap("PauseButton");
+        Game.Tap("MenuButton");
+        Game.Tap("ResumeButton");
+        Assert.Equal(0, Time.timeScale);
+        Game.Tap("PauseButton");
         Assert.Equal(2, Time.timeScale);
 
         GameProcessManager.SpendMoney(100);

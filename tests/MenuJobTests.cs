@@ -152,6 +152,19 @@ public class MenuJobTests
         Assert.True(Game.Get<Button>("FreezeLevel1Power1").interactable);
         Game.Tap("FreezeLevel1Power1");
         Assert.False(Game.Get<Button>("BuyButton").interactable);
+
+        Game.Menu();
+        ProgressManager.SetUpgrade("FreezeLevel1Power1", UpgradeStates.Sold);
+        ProgressManager.SetFunds(100);
+        Player.Load("Menu");
+        Game.Run(0.02f);
+        Game.Tap("UpgradesButton");
+        Game.Run(0.1f);
+        Game.Get<Toggle>("FreezeTab").isOn = true;
+        Game.Run(0.1f);
+        Game.Tap("FreezeLevel1");
+        Game.Tap("BuyButton");
+        Assert.Equal("SOLD", Game.Get<Text>("FreezeLevel1Power1Price").text);
     }
 
     [Fact]

@@ -10,7 +10,7 @@ namespace Valvalin
     {
         public static Dictionary<string, ParticleSystem> Particles = new Dictionary<string, ParticleSystem>();
 
-        private static Color32 defaultColor;
+        private static Color32 defaultColor = new Color32 { r = 255, g = 255, b = 255, a = 255 };
 
         public static void Reset()
         {
