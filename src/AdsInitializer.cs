@@ -8,7 +8,7 @@ public class AdsInitializer : MonoBehaviour
 {
     public BannerView BannerView;
 
-    public static bool IsHayZapInitialized;
+    public static bool IsHeyzapInitialized;
 
     // Use this for initialization
     private void Start()
@@ -17,10 +17,10 @@ public class AdsInitializer : MonoBehaviour
 
         if (ProgressManager.IsAds)
         {
-            if (!IsHayZapInitialized)
+            if (!IsHeyzapInitialized)
             {
                 HeyzapAds.start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.DISABLE_MEDIATION);
-                IsHayZapInitialized = true;
+                IsHeyzapInitialized = true;
             }
 
             HZVideoAd.fetch("default");

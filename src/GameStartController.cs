@@ -25,31 +25,31 @@ public class GameStartController : MonoBehaviour
         Screen.sleepTimeout = 200;
 
         var qualities = QualitySettings.names;
-        int def = 0;
+        int high = 0;
         // If "Normal" or "High" is missing, index 0 is used.
-        int low = 0;
+        int normal = 0;
 
         for (var i = 0; i < qualities.Length; i++)
         {
             var q = qualities[i];
             if (q == "Normal")
             {
-                low = i;
+                normal = i;
             }
             if (q == "High")
             {
-                def = i;
+                high = i;
             }
         }
 
         // Screens taller than the threshold get "High", others "Normal".
         if (Screen.height > ScreenHeightMaxQuality)
         {
-            QualitySettings.SetQualityLevel(def, true);
+            QualitySettings.SetQualityLevel(high, true);
         }
         else
         {
-            QualitySettings.SetQualityLevel(low, true);
+            QualitySettings.SetQualityLevel(normal, true);
         }
     }
 }

@@ -14,8 +14,8 @@ public class LoadingSceneController : MonoBehaviour
     {
         // Int overload excludes the max, so the index stays valid; an empty Tips array throws
         // here.
-        int num = Random.Range(0, Tips.Length);
-        TipText.text = Tips[num];
+        int index = Random.Range(0, Tips.Length);
+        TipText.text = Tips[index];
 
         Application.LoadLevelAsync(LevelManager.CurrentLevel);
     }

@@ -9,9 +9,9 @@ public class NewWaveTextController : MonoBehaviour
     public Animator animator;
     public Text text;
 
-    public void Show(int num)
+    public void Show(int number)
     {
-        text.text = "WAVE " + num;
+        text.text = "WAVE " + number;
         gameObject.SetActive(true);
         animator.SetTrigger("Show");
     }

@@ -82,55 +82,55 @@ public class TowerPlacingController : MonoBehaviour
     /// </summary>
     public void PlaceTower(TileController tileController, TowerType type, int price)
     {
-        Vector3 vector3 = new Vector3(tileController.transform.position.x, tileController.transform.position.y, 0);
+        Vector3 position = new Vector3(tileController.transform.position.x, tileController.transform.position.y, 0);
 
         switch (type)
         {
             // The controller sits on the child object named by ObjectContainer, not on the spawned
             // root.
             case TowerType.MG:
-                Transform tower1Transform = PoolManager.Pools["Towers"].Spawn(MachineGunTower.transform, vector3, Quaternion.identity);
-                TowerBaseController tower1Controller = tower1Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
-                tower1Controller.Respawn();
+                Transform machineGunTransform = PoolManager.Pools["Towers"].Spawn(MachineGunTower.transform, position, Quaternion.identity);
+                TowerBaseController machineGunController = machineGunTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
+                machineGunController.Respawn();
                 GameProcessManager.SpendMoney(price);
                 // Gun and freeze towers are charged and reserve the tile; the tower must be
                 // respawned before the tile subscribes to it.
-                tileController.SetReservedWithSimpleTower(tower1Controller);
+                tileController.SetReservedWithSimpleTower(machineGunController);
                 break;
             case TowerType.Cannon:
-                Transform tower2Transform = PoolManager.Pools["Towers"].Spawn(CannonTower.transform, vector3, Quaternion.identity);
-                TowerBaseController tower2Controller = tower2Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
-                tower2Controller.Respawn();
+                Transform cannonTransform = PoolManager.Pools["Towers"].Spawn(CannonTower.transform, position, Quaternion.identity);
+                TowerBaseController cannonController = cannonTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
+                cannonController.Respawn();
                 GameProcessManager.SpendMoney(price);
-                tileController.SetReservedWithSimpleTower(tower2Controller);
+                tileController.SetReservedWithSimpleTower(cannonController);
                 break;
             case TowerType.Sniper:
-                Transform tower3Transform = PoolManager.Pools["Towers"].Spawn(SniperTower.transform, vector3, Quaternion.identity);
-                TowerBaseController tower3Controller = tower3Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
-                tower3Controller.Respawn();
+                Transform sniperTransform = PoolManager.Pools["Towers"].Spawn(SniperTower.transform, position, Quaternion.identity);
+                TowerBaseController sniperController = sniperTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<GunsTowerController>();
+                sniperController.Respawn();
                 GameProcessManager.SpendMoney(price);
-                tileController.SetReservedWithSimpleTower(tower3Controller);
+                tileController.SetReservedWithSimpleTower(sniperController);
                 break;
             case TowerType.Freeze:
-                Transform tower4Transform = PoolManager.Pools["Towers"].Spawn(FreezeTower.transform, vector3, Quaternion.identity);
-                TowerBaseController tower4Controller = tower4Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<FreezeTowerController>();
-                tower4Controller.Respawn();
+                Transform freezeTransform = PoolManager.Pools["Towers"].Spawn(FreezeTower.transform, position, Quaternion.identity);
+                TowerBaseController freezeController = freezeTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<FreezeTowerController>();
+                freezeController.Respawn();
                 GameProcessManager.SpendMoney(price);
-                tileController.SetReservedWithSimpleTower(tower4Controller);
+                tileController.SetReservedWithSimpleTower(freezeController);
                 break;
             // Mine and teleport are not charged and do not reserve the tile; placing one restarts
             // its cooldown from zero.
             case TowerType.Mine:
-                Transform tower5Transform = PoolManager.Pools["Towers"].Spawn(MineTower.transform, vector3, Quaternion.identity);
-                tower5Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<MineTowerController>().Respawn();
+                Transform mineTransform = PoolManager.Pools["Towers"].Spawn(MineTower.transform, position, Quaternion.identity);
+                mineTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<MineTowerController>().Respawn();
                 MineIsReady = false;
                 _mineTime = 0;
                 MineImageEnabled.color = NormalColor;
                 MineImageEnabled.fillAmount = _mineTime / MineCooldown;
                 break;
             case TowerType.Teleport:
-                Transform tower6Transform = PoolManager.Pools["Towers"].Spawn(TeleportTower.transform, vector3, Quaternion.identity);
-                tower6Transform.GetComponent<ObjectContainer>().ChildController.GetComponent<TeleportTowerController>().Respawn();
+                Transform teleportTransform = PoolManager.Pools["Towers"].Spawn(TeleportTower.transform, position, Quaternion.identity);
+                teleportTransform.GetComponent<ObjectContainer>().ChildController.GetComponent<TeleportTowerController>().Respawn();
                 TeleportIsReady = false;
                 _teleportTime = 0;
                 TeleportImageEnabled.color = NormalColor;

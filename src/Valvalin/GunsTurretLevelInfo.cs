@@ -33,18 +33,18 @@ namespace Valvalin
             {
                 IsAvailable = true;
             }
-            foreach (var t in Upgrades)
+            foreach (var upgrade in Upgrades)
             {
-                if (ProgressManager.GetUpgrade(t.UpgradeName) == UpgradeStates.Sold)
+                if (ProgressManager.GetUpgrade(upgrade.UpgradeName) == UpgradeStates.Sold)
                 {
-                    // Percent-style bonus: Damage 10 with t.Damage 0.2 becomes 12. Each bought
-                    // upgrade scales the already-raised value.
-                    Damage += t.Damage * Damage;
-                    Firerate += t.Firerate * Firerate;
-                    Range += t.Range * Range;
+                    // Percent-style bonus: Damage 10 with upgrade.Damage 0.2 becomes 12. Each
+                    // bought upgrade scales the already-raised value.
+                    Damage += upgrade.Damage * Damage;
+                    Firerate += upgrade.Firerate * Firerate;
+                    Range += upgrade.Range * Range;
                     // Penetration and splash are flat additions, not ratios.
-                    PenetrationCount += t.Penetration;
-                    SplashDamage += t.Splash;
+                    PenetrationCount += upgrade.Penetration;
+                    SplashDamage += upgrade.Splash;
                 }
             }
         }

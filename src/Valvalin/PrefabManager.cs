@@ -27,8 +27,8 @@ namespace Valvalin
         public static EnemyBaseController CreateEnemy(EnemyType type, PathController path, float startTime)
         {
             // Throws if the type was never registered.
-            var obj1 = PoolManager.Pools["Enemies"].Spawn(Enemies[type].transform, path.GetStartPoint().Point, Quaternion.identity);
-            var container = obj1.GetComponent<EnemyContainer>();
+            var instance = PoolManager.Pools["Enemies"].Spawn(Enemies[type].transform, path.GetStartPoint().Point, Quaternion.identity);
+            var container = instance.GetComponent<EnemyContainer>();
             var enemy = container.EnemyBaseController;
             enemy.SetPath(path.Positions);
 

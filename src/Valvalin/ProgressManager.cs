@@ -44,8 +44,8 @@ namespace Valvalin
         {
             // Keys are "upgrade" plus the name; unsaved upgrades read as state 0.
             var name = "upgrade" + upgrade;
-            int num = PlayerPrefs.GetInt(name, 0);
-            return (UpgradeStates)num;
+            int state = PlayerPrefs.GetInt(name, 0);
+            return (UpgradeStates)state;
         }
         public static void SetUpgrade(string upgrade, UpgradeStates state)
         {
@@ -68,11 +68,11 @@ namespace Valvalin
         /// </summary>
         public static void AddFunds(int value)
         {
-            int def = PlayerPrefs.GetInt("funds", 0);
+            int funds = PlayerPrefs.GetInt("funds", 0);
 
-            def += value;
+            funds += value;
 
-            PlayerPrefs.SetInt("funds", def);
+            PlayerPrefs.SetInt("funds", funds);
 
             PlayerPrefs.Save();
 
