@@ -44,7 +44,7 @@ public class TankController : EnemyBaseController
             {
                 // The rotation is converted to radians and mirrored so track marks line up with
                 // the hull.
-                trackParticleSystem.startRotation = (360-transform.rotation.eulerAngles.z)/57.29578f;
+                trackParticleSystem.startRotation = (360-transform.rotation.eulerAngles.z)/Mathf.Rad2Deg;
                 // Slower tanks keep marks visible longer; at SpeedRatio 0.5 the lifetime is
                 // 2*InitialUnderTankLifeTime plus TrackParticleLifeTime.
                 trackParticleSystem.startLifetime = InitialUnderTankLifeTime/SpeedRatio + TrackParticleLifeTime;

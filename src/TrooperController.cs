@@ -36,7 +36,7 @@ public class TrooperController : EnemyBaseController
     {
         if (GameProcessManager.State == GameStates.PLAY && CurrentHealth > 0)
         {
-            var angle = (360 - transform.rotation.eulerAngles.z) / 57.29578f;
+            var angle = (360 - transform.rotation.eulerAngles.z) / Mathf.Rad2Deg;
             LeftLegParticleSystems.startRotation = angle;
             RightLegParticleSystems.startRotation = angle;
         }

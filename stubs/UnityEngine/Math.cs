@@ -231,7 +231,7 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        public const float Rad2Deg = 57.29578f;
 
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Max(float a, float b) { return a > b ? a : b; }
