@@ -26,7 +26,6 @@ public class GroundController : MonoBehaviour
 	public static float GetLeftBorder()
 	{
 		int midWidth = LevelWidth / 2;
-		int midHeight = LevelHeight / 2;
 		var commonSize = LevelTileSize / 100.0f;
 		// Centre of the first tile column. For example, Width 10 and TileSize 128 give
 		// -5*1.28+0.64 = -5.76.
@@ -36,7 +35,6 @@ public class GroundController : MonoBehaviour
 	public static float GetRightBorder()
 	{
 		int midWidth = LevelWidth / 2;
-		int midHeight = LevelHeight / 2;
 		var commonSize = LevelTileSize / 100.0f;
 		// Centre of the last column. With Width 10 and size 1.28 this gives 4*1.28+0.64 = 5.76,
 		// and the rounding in midWidth keeps odd widths off centre.
@@ -45,7 +43,6 @@ public class GroundController : MonoBehaviour
 
 	public static float GetTopBorder()
 	{
-		int midWidth = LevelWidth / 2;
 		int midHeight = LevelHeight / 2;
 		var commonSize = LevelTileSize / 100.0f;
 		// "Top" is the lowest y (the first row); the naming follows the grid row order, not screen
@@ -55,7 +52,6 @@ public class GroundController : MonoBehaviour
 
 	public static float GetBottomBorder()
 	{
-		int midWidth = LevelWidth / 2;
 		int midHeight = LevelHeight / 2;
 		var commonSize = LevelTileSize / 100.0f;
 		return (LevelHeight - 1 - midHeight) * commonSize + commonSize / 2.0f;

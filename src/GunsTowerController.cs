@@ -199,11 +199,11 @@ public class GunsTowerController : TowerBaseController
             Vector2 dir;
             if (CurrentTileToKill != null)
             {
-                dir = (Vector2) (CurrentTileToKill.transform.position - transform.position);
+                dir = CurrentTileToKill.transform.position - transform.position;
             }
             else
             {
-                dir = (Vector2) (CurrentEnemy.transform.position - transform.position);
+                dir = CurrentEnemy.transform.position - transform.position;
             }
 
             var targetRot = Quaternion.FromToRotation(Vector2.up, dir);

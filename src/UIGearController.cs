@@ -11,7 +11,6 @@ public class UIGearController : MonoBehaviour
     private void Start()
     {
         _rectTransform = GetComponent<RectTransform>();
-        Quaternion target = Quaternion.Euler(0, 0, 360 * _currentValue);
         // With a lerp factor of 1 this jumps straight to the target, so the gear starts in place
         // without animating.
         float t = Mathf.Lerp(_rectTransform.rotation.eulerAngles.z, 359 * _currentValue, 1);
@@ -25,7 +24,6 @@ public class UIGearController : MonoBehaviour
 
     private void Update()
     {
-        Quaternion target = Quaternion.Euler(0, 0, 360 * _currentValue);
         // Each frame it moves 5% of the way toward the target.
         float t = Mathf.Lerp(_rectTransform.rotation.eulerAngles.z, 359 * _currentValue, 0.05f);
         _rectTransform.rotation = Quaternion.Euler(0, 0, t);

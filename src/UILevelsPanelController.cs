@@ -7,6 +7,6 @@ public class UILevelsPanelController : MonoBehaviour
 	{
 		// Makes each page one screen wide, in a reference height of 1536. A 16:9 screen gives
 		// 2730.
-		GetComponent<LayoutElement>().preferredWidth = (int)((float)Screen.width / (float)Screen.height * 1536);
+		GetComponent<LayoutElement>().preferredWidth = (int)((float)Screen.width / Screen.height * 1536);
 	}
 }

@@ -28,7 +28,7 @@ public class UIRoadTowerCloudController : MonoBehaviour
 	{
 		if (gameObject.active)
 		{
-			// Readiness is polled every frame, because the shown code has no event for it.
+			// Readiness is polled every frame, as there is no event for it.
 			MineButton.interactable = TowerPlacingController.MineIsReady;
 			TeleportButton.interactable = TowerPlacingController.TeleportIsReady;
 		}

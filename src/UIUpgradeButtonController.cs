@@ -84,7 +84,7 @@ public class UIUpgradeButtonController : MonoBehaviour
     /// </summary>
     private void PlaceRootLine()
     {
-        _line = (GameObject)Instantiate(LinePrefab.gameObject);
+        _line = Instantiate(LinePrefab);
 
         GameObject containerGameObject = GameObject.Find(LineContainerName);
         _line.transform.SetParent(containerGameObject.transform);
@@ -93,7 +93,7 @@ public class UIUpgradeButtonController : MonoBehaviour
         RectTransform thisRectTransform = this.GetComponent<RectTransform>();
         Vector2 pos = thisRectTransform.localPosition;
         lineRectTransform.localPosition = pos;
-        Vector2 parentPosition = (RootGameObject.localPosition);
+        Vector2 parentPosition = RootGameObject.localPosition;
         Vector2 lineVec = pos - parentPosition;
 
         // Rotates the line's +X axis onto the node-to-root vector. Its width becomes that vector's
@@ -110,7 +110,7 @@ public class UIUpgradeButtonController : MonoBehaviour
     /// </summary>
     private void PlaceLine()
     {
-        _line = (GameObject)Instantiate(LinePrefab.gameObject);
+        _line = Instantiate(LinePrefab);
 
         GameObject containerGameObject = GameObject.Find(LineContainerName);
         _line.transform.SetParent(containerGameObject.transform);
